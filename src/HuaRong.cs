@@ -30,7 +30,7 @@ public class HuaRong : MonoBehaviour {
     /// </summary>
     public UILabel currentNum;
 
-    private int Step = -1;    // 移动的步数
+    private int Step = 0;    // 移动的步数
 
     // 这是用来保存每个格子的位置信息的
     private int[,] pos;
@@ -126,8 +126,8 @@ public class HuaRong : MonoBehaviour {
     void Start()
     {
         _currentNum = 0;
-        // Step starts at -1, and each SetPosition call adds one before showing it.
-        Step = -1;
+        // Step starts at 0. A block's first placement passes the same old and new cells, so it adds none.
+        Step = 0;
         if (dialogue != null)
         {
             dialogue.StartDialogue();
@@ -183,8 +183,8 @@ public class HuaRong : MonoBehaviour {
                 _posDic[toPos].isHave = true;
             }
         }
-        // Every overload advances the move counter even when no occupancy changed.
-        Step++;
+        // Every overload counts a move whose cells changed, even when no occupancy changed.
+        if (fromPos != toPos) Step++;
         ShowStep();
     }
 
@@ -215,7 +215,7 @@ public class HuaRong : MonoBehaviour {
                 _posDic[toPos2].isHave = true;
             }
         }
-        Step++;
+        if (fromPos1 != toPos1) Step++;
         ShowStep();
     }
 
@@ -259,7 +259,7 @@ public class HuaRong : MonoBehaviour {
         {
             _posDic[toPos4].isHave = true;
         }
-        Step++;
+        if (fromPos1 != toPos1) Step++;
         ShowStep();
     }
 
@@ -361,7 +361,7 @@ public class HuaRong : MonoBehaviour {
                         // Refuses a move where the piece's right end is in the last column and
                         // srcPos starts the next row. With wight 5, cell 10 is not to the right of
                         // cell 9.
-                        if ((_currentItem.pos1 + 1) % wight == 0 && srcPos % wight == 0)
+                        if ((bignumber + 1) % wight == 0 && srcPos % wight == 0)
                         {
                             return;
                         }

@@ -97,7 +97,7 @@ public class HuaRongItem : MonoBehaviour {
             }
 
             //向左移动
-            if (dealty.x < 1f && Mathf.Abs(dealty.x) > Mathf.Abs(dealty.y)){
+            if (dealty.x < -1f && Mathf.Abs(dealty.x) > Mathf.Abs(dealty.y)){
                 Debug.Log("向左");
                 OnLeft();
                 return;
@@ -112,7 +112,7 @@ public class HuaRongItem : MonoBehaviour {
             }
 
             //向下移动
-            if (dealty.y < 1 && Mathf.Abs(dealty.x) < Mathf.Abs(dealty.y)){
+            if (dealty.y < -1 && Mathf.Abs(dealty.x) < Mathf.Abs(dealty.y)){
                 Debug.Log("向下");
                 OnDown();
                 return;

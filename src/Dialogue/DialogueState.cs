@@ -1,0 +1,8 @@
+namespace Dialogue.State {
+
+    public enum DialogueState {
+        NotStarted,
+        Talking,
+        Finished,
+    }
+}
