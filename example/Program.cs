@@ -65,8 +65,11 @@ public static class Program
                 target.SendMessage("OnPress", false);
                 break;
             case "tap":
+                // The button goes down, is held for another frame, then comes up.
                 Input.mousePosition = new Vector3(Number(words[1]), Number(words[2]), 0);
-                Input.mouseButton = true;
+                Input.mouseButton = Input.mouseButtonDown = true;
+                Frame();
+                Input.mouseButtonDown = false;
                 Frame();
                 Input.mouseButton = false;
                 Input.mouseButtonUp = true;
@@ -74,9 +77,13 @@ public static class Program
                 Input.mouseButtonUp = false;
                 break;
             case "touch":
+                // The engine also reports a new touch as the left button going down.
                 Input.touches = new[] { new Touch { phase = TouchPhase.Began, position = new Vector2(Number(words[1]), Number(words[2])) } };
+                Input.mousePosition = Input.touches[0].position;
+                Input.mouseButton = Input.mouseButtonDown = true;
                 Frame();
                 Input.touches = new Touch[0];
+                Input.mouseButton = Input.mouseButtonDown = false;
                 break;
             default:
                 Console.WriteLine("commands: load SCENE, press OBJECT METHOD, click OBJECT, drag OBJECT DX DY, tap X Y, touch X Y");

@@ -7,10 +7,11 @@ public class CamEvent : MonoBehaviour {
 	}
 	
 	void Update () {
-        // While the left button is held, this raycasts every frame, so one hold sends OnClick
-        // repeatedly. Touches send it only once, in the Began phase. Targets need a 3D collider,
-        // and SendMessage logs an error if the hit object has no OnClick.
-        if (Input.GetMouseButton(0)){
+        // A press of the left button sends OnClick once, on the frame it goes down, and touches
+        // send it once, in the Began phase. The engine also reports a touch as the left button, so
+        // the button counts only while no finger is down. Targets need a 3D collider, and
+        // SendMessage logs an error if the hit object has no OnClick.
+        if (Input.GetMouseButtonDown(0) && Input.touchCount == 0){
             Vector3 vvv = Input.mousePosition;
 
             RaycastHit hit;

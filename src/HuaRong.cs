@@ -313,7 +313,7 @@ public class HuaRong : MonoBehaviour {
             if (_currentItem.posNum == ItemType.OneGrid)
             {
                 // 3、对不同的类型进行操作
-                if ((Mathf.Abs(srcPos - _currentItem.pos1) == 1 || Mathf.Abs(srcPos - _currentItem.pos1) == wight) && _posDic.ContainsKey(srcPos) && _posDic[srcPos].isHave == false)
+                if (((Mathf.Abs(srcPos - _currentItem.pos1) == 1 && srcPos / wight == _currentItem.pos1 / wight) || Mathf.Abs(srcPos - _currentItem.pos1) == wight) && _posDic.ContainsKey(srcPos) && _posDic[srcPos].isHave == false)
                 {
                     // 表示可以移动的
                     // 同时，因为位置左右们是反常的，先判断特殊情况
@@ -464,8 +464,9 @@ public class HuaRong : MonoBehaviour {
                 int smallnumber = Mathf.Min(_currentItem.pos1, _currentItem.pos2);
 
                 // The click is right of the bottom cell, so the piece shifts right into
-                // srcPos-wight and srcPos, and the cell above srcPos must also be free.
-                if ((srcPos - bignumber) == 1 && (srcPos - smallnumber) == (wight + 1))
+                // srcPos-wight and srcPos, and the cell above srcPos must also be free. A click
+                // across a row's edge is not beside the piece, here and in the branches below.
+                if ((srcPos - bignumber) == 1 && (srcPos - smallnumber) == (wight + 1) && srcPos % wight != 0)
                 {
                     // pos|____
                     // pos|pos
@@ -482,7 +483,7 @@ public class HuaRong : MonoBehaviour {
                     }
 
                 }
-                else if ((smallnumber -srcPos) == 1 && (bignumber - srcPos) == (wight + 1))
+                else if ((smallnumber -srcPos) == 1 && (bignumber - srcPos) == (wight + 1) && (srcPos + 1) % wight != 0)
                 {
                     // _pos|pos
                     // _pos|___
@@ -498,7 +499,7 @@ public class HuaRong : MonoBehaviour {
                         return;
                     }
                 }
-                else if ((srcPos - smallnumber) == (wight - 1) && (bignumber - srcPos) == 1 && _posDic[srcPos - wight].isHave == false)
+                else if ((srcPos - smallnumber) == (wight - 1) && (bignumber - srcPos) == 1 && (srcPos + 1) % wight != 0 && _posDic[srcPos - wight].isHave == false)
                 {
                     // ___|pos
                     // pos|pos
@@ -514,7 +515,7 @@ public class HuaRong : MonoBehaviour {
                         return;
                     }
                 }
-                else if ((srcPos - smallnumber) == 1 && (bignumber - srcPos) == (wight - 1) && _posDic[srcPos + wight].isHave == false)
+                else if ((srcPos - smallnumber) == 1 && (bignumber - srcPos) == (wight - 1) && srcPos % wight != 0 && _posDic[srcPos + wight].isHave == false)
                 {
                     // ___pos
                     // pos|pos
@@ -569,13 +570,14 @@ public class HuaRong : MonoBehaviour {
                 int smallnumber = Mathf.Min(_currentItem.pos1, _currentItem.pos2, _currentItem.pos3, _currentItem.pos4);
 
                 // bignumber - wight is the top-right cell, so this is a click just right of the
-                // top row. The piece moves right, and the cell below srcPos must also be free.
-                if (srcPos - (bignumber - wight) == 1 && (srcPos - smallnumber == 2))
+                // top row. The piece moves right, and srcPos and the cell below it must be free. A
+                // click across a row's edge is not beside the piece, here and in the branches below.
+                if (srcPos - (bignumber - wight) == 1 && (srcPos - smallnumber == 2) && srcPos % wight != 0)
                 {
                     // ___pos|pos___
                     // ___pos|pos___
                     Debug.Log("右上");
-                    if (_posDic[srcPos+wight].isHave==false)
+                    if (_posDic[srcPos].isHave == false && _posDic[srcPos+wight].isHave==false)
                     {
                         sound.Play();
                         _currentItem.SetPosition(srcPos - 1, srcPos, srcPos + wight - 1, srcPos + wight);
@@ -587,11 +589,11 @@ public class HuaRong : MonoBehaviour {
                     }
 
                 }
-                else if (srcPos - bignumber == 1 && (srcPos - smallnumber) - wight == 2)
+                else if (srcPos - bignumber == 1 && (srcPos - smallnumber) - wight == 2 && srcPos % wight != 0)
                 {   // _______pos|pos______
                     // pos______pos|_____
                     Debug.Log("右下");
-                    if (_posDic[srcPos - wight].isHave == false)
+                    if (_posDic[srcPos].isHave == false && _posDic[srcPos - wight].isHave == false)
                     {
                         sound.Play();
                         _currentItem.SetPosition(srcPos - wight - 1, srcPos - wight, srcPos - 1, srcPos);
@@ -602,12 +604,12 @@ public class HuaRong : MonoBehaviour {
                         return;
                     }
                 }
-                else if ((smallnumber - srcPos) == 1 && (bignumber - srcPos) - wight == 2)
+                else if ((smallnumber - srcPos) == 1 && (bignumber - srcPos) - wight == 2 && (srcPos + 1) % wight != 0)
                 {
                     // pos______pos|_____
                     // _______pos|pos______
                     Debug.Log("左上");
-                    if (_posDic[srcPos + wight].isHave == false)
+                    if (_posDic[srcPos].isHave == false && _posDic[srcPos + wight].isHave == false)
                     {
                         sound.Play();
                         _currentItem.SetPosition(srcPos, srcPos + 1, srcPos+ wight, srcPos + wight + 1);
@@ -618,12 +620,12 @@ public class HuaRong : MonoBehaviour {
                         return;
                     }
                 }
-                else if ((smallnumber - (srcPos-wight) == 1) && (bignumber - srcPos == 2) && _posDic[srcPos - wight].isHave == false)
+                else if ((smallnumber - (srcPos-wight) == 1) && (bignumber - srcPos == 2) && (srcPos + 1) % wight != 0 && _posDic[srcPos - wight].isHave == false)
                 {
                     // ______pos|pos_______
                     // pos______|pos______
                     Debug.Log("左下");
-                    if (_posDic[srcPos - wight].isHave == false)
+                    if (_posDic[srcPos].isHave == false && _posDic[srcPos - wight].isHave == false)
                     {
                         sound.Play();
                         _currentItem.SetPosition(srcPos - wight, srcPos - wight+1, srcPos, srcPos + 1);
@@ -641,7 +643,7 @@ public class HuaRong : MonoBehaviour {
                     // ___pos
                     // pos|pos
                     Debug.Log("上右");
-                    if (_posDic[srcPos - 1].isHave == false)
+                    if (_posDic[srcPos].isHave == false && _posDic[srcPos - 1].isHave == false)
                     {
                         sound.Play();
                         _currentItem.SetPosition(srcPos-1, srcPos, srcPos-1+ wight, srcPos + wight);
@@ -659,7 +661,7 @@ public class HuaRong : MonoBehaviour {
                     // pos|___
                     //     ___
                     Debug.Log("上左");
-                    if (_posDic[srcPos + 1].isHave == false)
+                    if (_posDic[srcPos].isHave == false && _posDic[srcPos + 1].isHave == false)
                     {
                         sound.Play();
                                _currentItem.SetPosition(srcPos, srcPos + 1, srcPos + wight, srcPos+wight+1);
@@ -677,7 +679,7 @@ public class HuaRong : MonoBehaviour {
                     // pos|______
                     // ___pos
                     Debug.Log("下左");
-                    if (_posDic[srcPos + 1].isHave == false)
+                    if (_posDic[srcPos].isHave == false && _posDic[srcPos + 1].isHave == false)
                     {
                         sound.Play();
                         _currentItem.SetPosition(srcPos-wight, srcPos-wight + 1, srcPos, srcPos + 1);
@@ -695,7 +697,7 @@ public class HuaRong : MonoBehaviour {
                     //___pos|pos
                     //   ____
                     Debug.Log("下右");
-                    if (_posDic[srcPos - 1].isHave == false)
+                    if (_posDic[srcPos].isHave == false && _posDic[srcPos - 1].isHave == false)
                     {
                         sound.Play();
                         _currentItem.SetPosition(srcPos - wight-1, srcPos - wight , srcPos-1, srcPos);
@@ -758,9 +760,9 @@ public class HuaRong : MonoBehaviour {
     /// </summary>
     public void MoveItem(HuaRongItem item,int pos1,int pos2)
     {
-        // Rejects a new left cell in the last column when the piece starts in column 0, because
-        // that would be a wrap to the row above.
-        if(item.pos1 % wight == 0 && (pos1 + 1) % wight == 0)
+        // Rejects a new left cell in the last column when the piece starts in column 0, or in
+        // column 0 when it starts in the last column, because that would be a wrap to another row.
+        if(item.pos1 % wight == 0 && (pos1 + 1) % wight == 0 || (item.pos1 + 1) % wight == 0 && pos1 % wight == 0)
         {
             return;
         }

@@ -104,8 +104,16 @@ public class Puzzle : MonoBehaviour {
         }
 
         // Each draw removes its cell from infos, so no two tiles ever share a starting cell.
+        // A tile drawn at index pos of the cells left comes before pos smaller cells that later
+        // tiles take, so the draws add up to the order's inversions. With the gap on the last cell
+        // only an even sum can be slid home, so the last free draw makes the sum even.
+        int inversions = 0;
         for (int i = 0; i < _tuList.Count; i++){
             int pos = Random.Range(0,infos.Count);
+            if (infos.Count == 2){
+                pos = inversions % 2;
+            }
+            inversions += pos;
 
             _tuList[i].gameObject.GetComponent<PuzzleItem>().SetPosition(infos[pos]);
 
@@ -133,9 +141,10 @@ public class Puzzle : MonoBehaviour {
 
         if (_currentItem != null){
             
-            // A move is accepted only when the clicked cell's number differs from the tile's by 1
-            // or by wight.
-            if ((Mathf.Abs(_currentItem.position - count) == wight) || (Mathf.Abs(_currentItem.position - count) == 1)){
+            // A move is accepted only when no tile holds the clicked cell and its number differs
+            // from the tile's by wight, or by 1 in the same row.
+            if (((Mathf.Abs(_currentItem.position - count) == wight) || (Mathf.Abs(_currentItem.position - count) == 1 && _currentItem.position / wight == count / wight))
+                && !_tuList.Exists(tile => tile.GetComponent<PuzzleItem>().position == count)){
                 _currentItem.SetPosition(count);
                 _currentItem.gameObject.transform.localPosition = obj.transform.localPosition;
             }

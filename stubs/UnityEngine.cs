@@ -282,11 +282,14 @@ namespace UnityEngine
     public static class Input
     {
         public static bool mouseButton;
+        public static bool mouseButtonDown;
         public static bool mouseButtonUp;
         public static Vector3 mousePosition;
         public static Touch[] touches = new Touch[0];
 
         public static bool GetMouseButton(int button) { return mouseButton; }
+
+        public static bool GetMouseButtonDown(int button) { return mouseButtonDown; }
 
         public static bool GetMouseButtonUp(int button) { return mouseButtonUp; }
 

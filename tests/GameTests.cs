@@ -88,8 +88,15 @@ public class GameTests
     [Fact]
     public void TapRefusesTakenDistantAndWrappingCells()
     {
-        Play("load HuaRong0", "click s", "click 13", "click 19", "click H", "click 2", "click 3", "click 4");
-        Assert.StartsWith("== HuaRong0\n" + Board("..HH", "...A", ".GGA", ".GG.", ".s..") + "2步", Program.Show());
+        Play("load HuaRong0", "click s", "click 13", "click 19", "click H", "click 2", "click 3", "click 4",
+            "click A", "click 12", "click 8", "click G", "click 11", "click s", "click 16", "click 15");
+        Assert.StartsWith("== HuaRong0\n" + Board("..HH", "...A", ".GGA", ".GG.", "s...") + "3步", Program.Show());
+        // The 2x2 block may not wrap past the left edge, nor past the right edge.
+        Play("load HuaRong0", "click A", "click 15", "click 19", "click G", "click 8", "click 7", "click 11",
+            "click 4", "click 6", "click 7", "click 8", "click 12");
+        Assert.StartsWith("== HuaRong0\n" + Board("HH..", "..GG", "..GG", "...A", ".s.A") + "6步", Program.Show());
+        // A block of 2 down in the top left corner, clicked at the end of the top row, reads no cell before the grid.
+        Assert.DoesNotContain("error", Play("load HuaRong1", "click A", "click 3"));
     }
 
     [Fact]
@@ -105,7 +112,7 @@ public class GameTests
     {
         Play("load HuaRong0", "drag s -1 0");
         GameData.SetControllType(1);
-        Play("drag s 0 1", "drag A 0.1 0.19", "drag s -1 0", "drag s -1 0");
+        Play("drag s 0 1", "drag A 0.1 0.19", "drag s -1 0", "drag s -1 0", "drag A 1 0");
         Assert.StartsWith("== HuaRong0\n" + Board("HH..", "...A", ".GGA", ".GG.", "s...") + "1步", Program.Show());
     }
 
@@ -172,19 +179,27 @@ public class GameTests
     [Fact]
     public void PuzzleTilesMoveOneStepAndTheWinShowsWhenAllAreHome()
     {
-        Play("load Puzzle");
-        PuzzleItem[] tiles = GameObject.all.Where(g => g.activeSelf).Select(g => g.GetComponent<PuzzleItem>()).Where(t => t != null).ToArray();
+        PuzzleItem[] tiles = null;
+        // Every start can be slid home: its tiles stand in an even order.
+        for (int start = 0; start < 20; start++)
+        {
+            Play("load Puzzle");
+            tiles = GameObject.all.Where(g => g.activeSelf).Select(g => g.GetComponent<PuzzleItem>()).Where(t => t != null).ToArray();
+            int[] cells = tiles.OrderBy(t => t.selfCount).Select(t => t.position).ToArray();
+            Assert.Equal(0, cells.Select((cell, i) => cells.Skip(i + 1).Count(later => later < cell)).Sum() % 2);
+        }
         Assert.Equal(Enumerable.Range(0, 8), tiles.Select(t => t.position).OrderBy(p => p));
-        // Every tile home but 7, which stands on the last cell.
+        // Every tile home but 5, which stands on the last cell.
         foreach (PuzzleItem tile in tiles)
         {
-            int cell = tile.selfCount == 7 ? 8 : tile.selfCount;
+            int cell = tile.selfCount == 5 ? 8 : tile.selfCount;
             tile.SetPosition(cell);
             tile.transform.localPosition = GameObject.Find(cell.ToString()).transform.localPosition;
         }
-        Play("tap 100 -100", "click 2");
+        // Tile 6 may not wrap to the row above, nor tile 5 move onto tile 7 or to a distant cell.
+        Play("tap -100 -100", "click 5", "tap 100 -100", "click 7", "click 2");
         Assert.DoesNotContain("shows Win", Program.Show());
-        Play("tap 0 -100");
+        Play("tap 100 0");
         Assert.EndsWith("012\n345\n67.\nshows Win\n", Program.Show());
     }
 
@@ -193,5 +208,7 @@ public class GameTests
     {
         Play("load HuaRong0", "touch -60 -240", "touch -180 -240");
         Assert.StartsWith("== HuaRong0\n" + Board("HH..", "...A", ".GGA", ".GG.", "s...") + "1步", Program.Show());
+        // A click held over frames and a touch each select the role once, short of its line.
+        Assert.DoesNotContain("sound 曹操", Play("tap 0 -60", "touch 0 -60"));
     }
 }
