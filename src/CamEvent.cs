@@ -12,11 +12,9 @@ public class CamEvent : MonoBehaviour {
         // the button counts only while no finger is down. Targets need a 3D collider, and
         // SendMessage logs an error if the hit object has no OnClick.
         if (Input.GetMouseButtonDown(0) && Input.touchCount == 0){
-            Vector3 vvv = Input.mousePosition;
-
             RaycastHit hit;
 
-            if(Physics.Raycast(Camera.main.ScreenPointToRay(vvv),out hit)){
+            if(Physics.Raycast(Camera.main.ScreenPointToRay(Input.mousePosition),out hit)){
                 if (hit.collider.gameObject != null){
                     hit.collider.gameObject.SendMessage("OnClick");
                 }
