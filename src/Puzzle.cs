@@ -97,31 +97,31 @@ public class Puzzle : MonoBehaviour {
             item.gameObject.SetActive(false);
         }
 
-        List<int> infos = new List<int>();
+        List<int> freeCells = new List<int>();
 
         for (int i = 0; i < count-1; i++){
-            infos.Add(i);
+            freeCells.Add(i);
         }
 
-        // Each draw removes its cell from infos, so no two tiles ever share a starting cell.
-        // A tile drawn at index pos of the cells left comes before pos smaller cells that later
+        // Each draw removes its cell from freeCells, so no two tiles ever share a starting cell.
+        // A tile drawn at index n of the cells left comes before n smaller cells that later
         // tiles take, so the draws add up to the order's inversions. With the gap on the last cell
         // only an even sum can be slid home, so the last free draw makes the sum even.
         int inversions = 0;
         for (int i = 0; i < _tuList.Count; i++){
-            int pos = Random.Range(0,infos.Count);
-            if (infos.Count == 2){
-                pos = inversions % 2;
+            int index = Random.Range(0,freeCells.Count);
+            if (freeCells.Count == 2){
+                index = inversions % 2;
             }
-            inversions += pos;
+            inversions += index;
 
-            _tuList[i].gameObject.GetComponent<PuzzleItem>().SetPosition(infos[pos]);
+            _tuList[i].gameObject.GetComponent<PuzzleItem>().SetPosition(freeCells[index]);
 
-            if (_posDic.ContainsKey(infos[pos])){
-                _tuList[i].transform.localPosition = _posDic[infos[pos]].gameObject.transform.localPosition;
+            if (_posDic.ContainsKey(freeCells[index])){
+                _tuList[i].transform.localPosition = _posDic[freeCells[index]].gameObject.transform.localPosition;
             }
 
-            infos.RemoveAt(pos);
+            freeCells.RemoveAt(index);
         }
 
         if (tu != null){
@@ -130,9 +130,9 @@ public class Puzzle : MonoBehaviour {
     }
 
     void OnSelectItem(GameObject obj){
-        PuzzleItem temp = obj.GetComponent<PuzzleItem>();
-        if(temp != null){
-            _currentItem = temp;
+        PuzzleItem puzzleItem = obj.GetComponent<PuzzleItem>();
+        if(puzzleItem != null){
+            _currentItem = puzzleItem;
         }
     }
 
