@@ -32,7 +32,7 @@ public class HuaRongItem : MonoBehaviour {
 
     public HuaRong.ItemType posNum = HuaRong.ItemType.OneGrid;
 
-    private Vector2 dealty;
+    private Vector2 dragDelta;
 
     private bool isDraging = true;
 
@@ -49,27 +49,27 @@ public class HuaRongItem : MonoBehaviour {
         }
 
         // The starting cells are kept here so Reset can restore them.
-        _pos1 = pos1;
-        _pos2 = pos2;
-        _pos3 = pos3;
-        _pos4 = pos4;
+        _startPos1 = pos1;
+        _startPos2 = pos2;
+        _startPos3 = pos3;
+        _startPos4 = pos4;
     }
 
-    private int _pos1;
-    private int _pos2;
-    private int _pos3;
-    private int _pos4;
+    private int _startPos1;
+    private int _startPos2;
+    private int _startPos3;
+    private int _startPos4;
 
     /// <summary>
     /// Unity also calls a method with this name in the editor when the component is reset.
     /// </summary>
     void Reset(){
         if (posNum == HuaRong.ItemType.OneGrid){
-            SetPosition(_pos1);
+            SetPosition(_startPos1);
         }else if(posNum == HuaRong.ItemType.HorizontalGrid || posNum == HuaRong.ItemType.VerticalGrid){
-            SetPosition(_pos1,_pos2);
+            SetPosition(_startPos1,_startPos2);
         }else if(posNum == HuaRong.ItemType.FourGrid){
-            SetPosition(_pos1,_pos2,_pos3,_pos4);
+            SetPosition(_startPos1,_startPos2,_startPos3,_startPos4);
         }
     }
 
@@ -85,19 +85,19 @@ public class HuaRongItem : MonoBehaviour {
             }
 
             // No drag above the threshold since the press, so this counts as a plain tap.
-            if (dealty == Vector2.zero){
+            if (dragDelta == Vector2.zero){
                 return;
             }
 
             //向右移动
-            if (dealty.x > 1f && Mathf.Abs(dealty.x) > Mathf.Abs(dealty.y)){
+            if (dragDelta.x > 1f && Mathf.Abs(dragDelta.x) > Mathf.Abs(dragDelta.y)){
                 Debug.Log("向右");
                 OnRight();
                 return;
             }
 
             //向左移动
-            if (dealty.x < -1f && Mathf.Abs(dealty.x) > Mathf.Abs(dealty.y)){
+            if (dragDelta.x < -1f && Mathf.Abs(dragDelta.x) > Mathf.Abs(dragDelta.y)){
                 Debug.Log("向左");
                 OnLeft();
                 return;
@@ -105,21 +105,21 @@ public class HuaRongItem : MonoBehaviour {
 
             //向上移动
             //dy>0比向上移动,dy<0向下移动
-            if (dealty.y > 1 && Mathf.Abs(dealty.x) < Mathf.Abs(dealty.y)){
+            if (dragDelta.y > 1 && Mathf.Abs(dragDelta.x) < Mathf.Abs(dragDelta.y)){
                 Debug.Log("向上");
                 OnUp();
                 return;
             }
 
             //向下移动
-            if (dealty.y < -1 && Mathf.Abs(dealty.x) < Mathf.Abs(dealty.y)){
+            if (dragDelta.y < -1 && Mathf.Abs(dragDelta.x) < Mathf.Abs(dragDelta.y)){
                 Debug.Log("向下");
                 OnDown();
                 return;
             }
 
         }else{
-            dealty = Vector2.zero;
+            dragDelta = Vector2.zero;
         }
     }
 
@@ -135,14 +135,14 @@ public class HuaRongItem : MonoBehaviour {
     /// 5, and it is not summed. A 0.3 delta becomes 1.5, which passes the greater-than-1 checks on
     /// release.
     /// </summary>
-    public void OnDrag(Vector2 dealy){
-        if (dealy.magnitude <= 0.2f){
+    public void OnDrag(Vector2 delta){
+        if (delta.magnitude <= 0.2f){
             return;
         }
         
-        dealty = dealy * 5;
+        dragDelta = delta * 5;
 
-        Debug.Log(dealy);
+        Debug.Log(delta);
     }
 
     /// <summary>
