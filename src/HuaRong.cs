@@ -76,20 +76,20 @@ public class HuaRong : MonoBehaviour {
         int i = 0;
         // The outer loop runs over rows and the inner loop over columns, so i climbs in the same
         // row-major order that all the index arithmetic below relies on.
-        for (int z = 0; z < height; ++z)
+        for (int row = 0; row < height; ++row)
         {
-            for (int j = 0; j < wight; ++j)
+            for (int column = 0; column < wight; ++column)
             {
-                pos[j, z] = i;
+                pos[column, row] = i;
                 GameObject go = GameObject.Instantiate(item) as GameObject;
                 if (go != null)
                 {
-                    go.transform.parent = base.gameObject.transform;
+                    go.transform.parent = gameObject.transform;
                     go.transform.localScale = Vector3.one;
                     // Centres the grid on this object. With wight 5 and length 120, column 0 sits
                     // at x = -240, column 4 at x = 240, and row 0 at y = 240, the top.
-                    float x = -(wight * 0.5f - j - 0.5f) * length;
-                    float y = (height * 0.5f - z - 0.5f) * length;
+                    float x = -(wight * 0.5f - column - 0.5f) * length;
+                    float y = (height * 0.5f - row - 0.5f) * length;
                     go.transform.localPosition = new Vector3(x, y, 0f);
                     // The cell name is its index. OnClickPos reads the clicked cell back with
                     // int.Parse(obj.name), so this name must stay a plain number.
@@ -105,8 +105,7 @@ public class HuaRong : MonoBehaviour {
                     // 给每个格子增加一个Unit的属性，让他们知道他们是否站有人了
                     if (_posDic.ContainsKey(i) == false)
                     {
-                        Unit u = new Unit(go, false);
-                        _posDic.Add(i, u);
+                        _posDic.Add(i, new Unit(go, false));
                     }
 
                     // 给每个格子挂上点击响应的方法
