@@ -41,7 +41,7 @@ public class HuaRong : MonoBehaviour {
     // 记住当前选择的可移动物体的位置
     private HuaRongItem _currentItem;
 
-    private int _currentNum;
+    private int _sameRoleCount;
 
     // 每个格子的占用信息
     public class Unit
@@ -124,7 +124,7 @@ public class HuaRong : MonoBehaviour {
     }
     void Start()
     {
-        _currentNum = 0;
+        _sameRoleCount = 0;
         // Step starts at 0. A block's first placement passes the same old and new cells, so it adds none.
         Step = 0;
         if (dialogue != null)
@@ -277,18 +277,18 @@ public class HuaRong : MonoBehaviour {
         HuaRongItem item = obj.GetComponent<HuaRongItem>();
         if (item != null)
         {
-            // Selecting the same role again counts up _currentNum, which picks which line
+            // Selecting the same role again counts up _sameRoleCount, which picks which line
             // CheckPlaySound plays. Selecting a different role restarts the count at 1.
             if (_currentItem != null && _currentItem.roleId == item.roleId)
             {
-                _currentNum++;
+                _sameRoleCount++;
             }
             else
             {
-                _currentNum = 1;
+                _sameRoleCount = 1;
                 _currentItem = item;
             }
-            CheckPlaySound(item.roleId, _currentNum);
+            CheckPlaySound(item.roleId, _sameRoleCount);
         }
     }
 
@@ -740,15 +740,15 @@ public class HuaRong : MonoBehaviour {
             // too.
             if (_currentItem != null && _currentItem.roleId == item.roleId)
             {
-                _currentNum++;
+                _sameRoleCount++;
             }
             else
             {
-                _currentNum = 1;
+                _sameRoleCount = 1;
                 _currentItem = item;
             }
 
-            CheckPlaySound(item.roleId, _currentNum);
+            CheckPlaySound(item.roleId, _sameRoleCount);
             item.SetPosition(pos);
             
         }
@@ -775,14 +775,14 @@ public class HuaRong : MonoBehaviour {
                 {
                     if (_currentItem != null && _currentItem.roleId == item.roleId)
                     {
-                        _currentNum++;
+                        _sameRoleCount++;
                     }
                     else
                     {
-                        _currentNum = 1;
+                        _sameRoleCount = 1;
                         _currentItem = item;
                     }
-                    CheckPlaySound(item.roleId, _currentNum);
+                    CheckPlaySound(item.roleId, _sameRoleCount);
                     item.SetPosition(pos1, pos2);
                     for (int i = 0; i < transform.childCount; ++i)
                     {
@@ -798,14 +798,14 @@ public class HuaRong : MonoBehaviour {
                 {
                     if (_currentItem != null && _currentItem.roleId == item.roleId)
                     {
-                        _currentNum++;
+                        _sameRoleCount++;
                     }
                     else
                     {
-                        _currentNum = 1;
+                        _sameRoleCount = 1;
                         _currentItem = item;
                     }
-                    CheckPlaySound(item.roleId, _currentNum);
+                    CheckPlaySound(item.roleId, _sameRoleCount);
                     item.SetPosition(pos1, pos2);
                     for (int i = 0; i < transform.childCount; ++i)
                     {
@@ -824,14 +824,14 @@ public class HuaRong : MonoBehaviour {
                 {
                     if (_currentItem != null && _currentItem.roleId == item.roleId)
                     {
-                        _currentNum++;
+                        _sameRoleCount++;
                     }
                     else
                     {
-                        _currentNum = 1;
+                        _sameRoleCount = 1;
                         _currentItem = item;
                     }
-                    CheckPlaySound(item.roleId, _currentNum);
+                    CheckPlaySound(item.roleId, _sameRoleCount);
                     item.SetPosition(pos1, pos2);
                     for (int i = 0; i < transform.childCount; ++i)
                     {
@@ -852,14 +852,14 @@ public class HuaRong : MonoBehaviour {
                 {
                     if (_currentItem != null && _currentItem.roleId == item.roleId)
                     {
-                        _currentNum++;
+                        _sameRoleCount++;
                     }
                     else
                     {
-                        _currentNum = 1;
+                        _sameRoleCount = 1;
                         _currentItem = item;
                     }
-                    CheckPlaySound(item.roleId, _currentNum);
+                    CheckPlaySound(item.roleId, _sameRoleCount);
                     item.SetPosition(pos1, pos2);
                     for (int i = 0; i < transform.childCount; ++i)
                     {
@@ -874,14 +874,14 @@ public class HuaRong : MonoBehaviour {
                 {
                     if (_currentItem != null && _currentItem.roleId == item.roleId)
                     {
-                        _currentNum++;
+                        _sameRoleCount++;
                     }
                     else
                     {
-                        _currentNum = 1;
+                        _sameRoleCount = 1;
                         _currentItem = item;
                     }
-                    CheckPlaySound(item.roleId, _currentNum);
+                    CheckPlaySound(item.roleId, _sameRoleCount);
                     item.SetPosition(pos1, pos2);
                     for (int i = 0; i < transform.childCount; ++i)
                     {
@@ -896,14 +896,14 @@ public class HuaRong : MonoBehaviour {
                 {
                     if (_currentItem != null && _currentItem.roleId == item.roleId)
                     {
-                        _currentNum++;
+                        _sameRoleCount++;
                     }
                     else
                     {
-                        _currentNum = 1;
+                        _sameRoleCount = 1;
                         _currentItem = item;
                     }
-                    CheckPlaySound(item.roleId, _currentNum);
+                    CheckPlaySound(item.roleId, _sameRoleCount);
                     item.SetPosition(pos1, pos2);
                     for (int i = 0; i < transform.childCount; ++i)
                     {
@@ -935,14 +935,14 @@ public class HuaRong : MonoBehaviour {
             {
                 if (_currentItem != null && _currentItem.roleId == item.roleId)
                 {
-                    _currentNum++;
+                    _sameRoleCount++;
                 }
                 else
                 {
-                    _currentNum = 1;
+                    _sameRoleCount = 1;
                     _currentItem = item;
                 }
-                CheckPlaySound(item.roleId, _currentNum);
+                CheckPlaySound(item.roleId, _sameRoleCount);
                 item.SetPosition(pos1, pos2, pos3, pos4);
                 for (int i = 0; i < transform.childCount; ++i)
                 {
@@ -957,14 +957,14 @@ public class HuaRong : MonoBehaviour {
             {
                 if (_currentItem != null && _currentItem.roleId == item.roleId)
                 {
-                    _currentNum++;
+                    _sameRoleCount++;
                 }
                 else
                 {
-                    _currentNum = 1;
+                    _sameRoleCount = 1;
                     _currentItem = item;
                 }
-                CheckPlaySound(item.roleId, _currentNum);
+                CheckPlaySound(item.roleId, _sameRoleCount);
                 item.SetPosition(pos1, pos2, pos3, pos4);
                 for (int i = 0; i < transform.childCount; ++i)
                 {
@@ -979,14 +979,14 @@ public class HuaRong : MonoBehaviour {
             {
                 if (_currentItem != null && _currentItem.roleId == item.roleId)
                 {
-                    _currentNum++;
+                    _sameRoleCount++;
                 }
                 else
                 {
-                    _currentNum = 1;
+                    _sameRoleCount = 1;
                     _currentItem = item;
                 }
-                CheckPlaySound(item.roleId, _currentNum);
+                CheckPlaySound(item.roleId, _sameRoleCount);
                 item.SetPosition(pos1, pos2, pos3, pos4);
                 for (int i = 0; i < transform.childCount; ++i)
                 {
@@ -1001,14 +1001,14 @@ public class HuaRong : MonoBehaviour {
             {
                 if (_currentItem != null && _currentItem.roleId == item.roleId)
                 {
-                    _currentNum++;
+                    _sameRoleCount++;
                 }
                 else
                 {
-                    _currentNum = 1;
+                    _sameRoleCount = 1;
                     _currentItem = item;
                 }
-                CheckPlaySound(item.roleId, _currentNum);
+                CheckPlaySound(item.roleId, _sameRoleCount);
                 item.SetPosition(pos1, pos2, pos3, pos4);
                 for (int i = 0; i < transform.childCount; ++i)
                 {
@@ -1044,7 +1044,7 @@ public class HuaRong : MonoBehaviour {
             }
             else
             {
-                _currentNum = 0;
+                _sameRoleCount = 0;
             }
         }
     }
